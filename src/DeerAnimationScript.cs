@@ -10,6 +10,6 @@ public class DeerAnimationScript : MonoBehaviour {
 	}
 
     public void DeerAnimationEvent(int animIndex) {
-        
+        deer.destroyDeer();
     }
 }

@@ -134,6 +134,10 @@ public class Enemy : MonoBehaviour
         // animationName starts as the enum name, such as "Walk" or "Idle", and is later set to the
         // clip names HitMe plays.
         animationName = currentAnimation_.ToString();
+        if (enemyType == EnemyType.Firing)
+        {
+            StartCoroutine(enabledFiring());
+        }
     }
 
     public string GetAnimation()
@@ -186,7 +190,7 @@ public class Enemy : MonoBehaviour
             
             // Deer are recognised by their running or jumping clip; they get a mirrored death run
             // instead of the common death.
-            if (animationName == "Run Loop" || animationName == "Jump")
+            if (GetAnimation() == "Run Loop" || GetAnimation() == "Jump")
             {
                 GameConstants.isSlowMotionBullet = false;
                 transform.GetChild(0).animation.Stop();
@@ -196,8 +200,8 @@ public class Enemy : MonoBehaviour
                 transform.GetChild(0).animation.Play("run_death");
                 animationName = "run_death";
                 Debug.Log("Animation Name1" + transform.GetChild(0).animation.clip.name);
-                // Once set, Update pins the model to deadEnemyPos each frame; the deer branch
-                // never sets deadEnemyPos, so it keeps its default value.
+                // Once set, Update pins the model to deadEnemyPos, where the deer fell, each frame.
+                deadEnemyPos = transform.GetChild(0).position;
                 isBulletHit = true;
                 if (!GameConstants.wasHeadShot)
                 {
@@ -566,6 +570,13 @@ public class Enemy : MonoBehaviour
     /// </summary>
     public static void resumeAnimations()
     {
+        foreach (Enemy enemy in FindObjectsOfType(typeof(Enemy)))
+        {
+            foreach (AnimationState state in enemy.transform.GetChild(0).animation)
+            {
+                state.speed = 1;
+            }
+        }
     }
 
     /// <summary>
