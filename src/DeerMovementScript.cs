@@ -28,9 +28,9 @@ public class DeerMovementScript : MonoBehaviour
 						Transform deer = deers [i];
 						deer.GetChild (0).animation.Stop ();
 						Vector3 pos = movePos [i];
-						// Distance is taken from this object, not from each deer, so every deer's
-						// move time is based on the same origin.
-						float dist = Vector3.Distance (transform.position, pos);
+						// Distance is taken from each deer to its point, so every deer moves at the
+						// same speed.
+						float dist = Vector3.Distance (deer.position, pos);
 						float speed = 2f;
 						// At 2 units per second, a point 10 units away gives a 5 second linear
 						// move.

@@ -79,13 +79,13 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_HerdStopsItsAnimationAndMovesInTimeSetByTheHerdsDistance()
+	public void J2_HerdStopsItsAnimationAndEachDeerMovesToItsPointAtTwoUnitsASecond()
 	{
 		Engine.Run(2f / 64);
 		Assert.False(Model("deer0").IsPlaying("Run Loop"));
 		Engine.Run(2.5f);
-		Near(new Vector3(-6, 0, 54), GameObject.Find("deer0").transform.position);
-		Engine.Run(2.6f);
+		Near(new Vector3(-6, 0, 55), GameObject.Find("deer0").transform.position);
+		Engine.Run(1.5f);
 		Near(new Vector3(6, 0, 58), GameObject.Find("deer1").transform.position);
 	}
 
