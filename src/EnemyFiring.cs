@@ -108,6 +108,8 @@ public class EnemyFiring : MonoBehaviour
 		private Timer CreateTimer(float delay_)
 		{
 				GameObject timer_gameObj = (GameObject)Instantiate(prefab_timer, Vector3.zero, Quaternion.identity);
+				// Kept under this enemy, so the timer is destroyed with it.
+				timer_gameObj.transform.parent = transform;
 				Timer timer = (Timer)timer_gameObj.GetComponent("Timer");
 				timer.SetTimeDuration(delay_);
 
