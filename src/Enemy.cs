@@ -506,20 +506,6 @@ public class Enemy : MonoBehaviour
                         }
                     }
                 }
-                // On the first active frame after a pause, animation speed returns to 1 except on
-                // levels 9 and 10.
-                if (wasPaused)
-                {
-                    wasPaused = false;
-                    Animation anim = transform.GetChild(0).animation;
-                    if (!(GameConstants.levelNo == 9 || GameConstants.levelNo == 10))
-                    {
-                        foreach (AnimationState state in anim)
-                        {
-                            state.speed = 1;
-                        }
-                    }
-                }
             }
             PlaceCharacter();
         }
@@ -554,6 +540,20 @@ public class Enemy : MonoBehaviour
             Animation anim = transform.GetChild(0).animation;
             if (!(enemyType == EnemyType.Helicopter || enemyType == EnemyType.Boat))
             {
+            }
+        }
+        // On the first frame after a pause, alive or dying and in any state, animation speed
+        // returns to 1 except on levels 9 and 10.
+        if (wasPaused && !GameConstants.isGamePaused)
+        {
+            wasPaused = false;
+            Animation anim = transform.GetChild(0).animation;
+            if (!(GameConstants.levelNo == 9 || GameConstants.levelNo == 10))
+            {
+                foreach (AnimationState state in anim)
+                {
+                    state.speed = 1;
+                }
             }
         }
         // Runs in every state, even when paused, so a dead model stays where it fell despite root
