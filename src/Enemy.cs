@@ -121,7 +121,7 @@ public class Enemy : MonoBehaviour
         // Assumes at least one child; with none, GetChild throws.
         deer = transform.GetChild(0);
         prefab_timer = GameObject.FindGameObjectWithTag("Timer");
-        weapon = GameObject.Find(GameConstants.SelectedWeaponName + "");
+        weapon = GameObject.Find(GameConstants.SelectedWeaponName);
         // Requires an object named HeadshotText2 in the scene; Find returns null otherwise and the
         // added .gameObject then throws.
         headText = GameObject.Find("HeadshotText2").gameObject;
@@ -196,7 +196,7 @@ public class Enemy : MonoBehaviour
                 transform.GetChild(0).animation.Stop();
                 // Negating the x scale mirrors the model so run_death plays in the other
                 // direction.
-                transform.GetChild(0).localScale = new Vector3(-transform.GetChild(0).transform.localScale.x, transform.GetChild(0).transform.localScale.y, transform.GetChild(0).transform.localScale.z);
+                transform.GetChild(0).localScale = new Vector3(-transform.GetChild(0).localScale.x, transform.GetChild(0).localScale.y, transform.GetChild(0).localScale.z);
                 transform.GetChild(0).animation.Play("run_death");
                 animationName = "run_death";
                 Debug.Log("Animation Name1" + transform.GetChild(0).animation.clip.name);
@@ -207,8 +207,7 @@ public class Enemy : MonoBehaviour
                 {
                     // Requires a child named RedDeer under the model; on a body shot the deer is
                     // given a wounded texture.
-                    GameObject deer = transform.GetChild(0).FindChild("RedDeer").gameObject;
-                    deer.transform.renderer.material.mainTexture = (Texture)Resources.Load("Images/deerwounded", typeof(Texture));
+                    transform.GetChild(0).FindChild("RedDeer").renderer.material.mainTexture = (Texture)Resources.Load("Images/deerwounded", typeof(Texture));
 
                 }
             }
@@ -252,7 +251,7 @@ public class Enemy : MonoBehaviour
                     isHitInHead = false;
                     StartCoroutine(DisableHeadShotText());
                     // Three seconds leaves time for the death clip before the object is removed.
-                    Destroy(transform.gameObject, 3f);
+                    Destroy(gameObject, 3f);
                     // Cleared so the next hit is not treated as a headshot.
                     GameConstants.wasHeadShot = false;
                 }
@@ -277,7 +276,7 @@ public class Enemy : MonoBehaviour
                     animationName = "Death";
                     isHitInBody = false;
                     Debug.Log("Hit On Body in enemy script");
-                    Destroy(transform.gameObject, 3f);
+                    Destroy(gameObject, 3f);
                 }
                 else if (killByBlast)
                 {
@@ -286,7 +285,7 @@ public class Enemy : MonoBehaviour
                     deadEnemyPos = transform.GetChild(0).position;
                     // Requires a child named enemyhealth; Find returns null and the call throws if
                     // it is missing.
-                    transform.gameObject.transform.Find("enemyhealth").gameObject.SetActive(false);
+                    transform.Find("enemyhealth").gameObject.SetActive(false);
 
                     if (transform.GetChild(0).gameObject.name.Contains("03"))
                     {
@@ -299,7 +298,7 @@ public class Enemy : MonoBehaviour
                     transform.GetChild(0).animation.Play("Death");
                     animationName = "Death";
                     killByBlast = false;
-                    Destroy(transform.gameObject, 3f);
+                    Destroy(gameObject, 3f);
                 }
             }
         }
@@ -395,7 +394,7 @@ public class Enemy : MonoBehaviour
         if (!isHit)
         {
             transform.GetComponent<iMove>().moveToPath = true;
-            transform.GetComponent<iMove>().SetPath(PathToMove.transform.GetComponent<PathManager>());
+            transform.GetComponent<iMove>().SetPath(PathToMove.GetComponent<PathManager>());
             // Waits one frame after SetPath before changing the loop type, so the path is in place
             // first.
             yield return 0;
@@ -439,7 +438,7 @@ public class Enemy : MonoBehaviour
                             }
 
                         }
-                        if (playerFiringPoint.transform.GetComponent<ManSwitchingOnFiring>().otherSwatMember)
+                        if (playerFiringPoint.GetComponent<ManSwitchingOnFiring>().otherSwatMember)
                         {
                             if (isFirstTime)
                             {
@@ -560,8 +559,7 @@ public class Enemy : MonoBehaviour
         // motion.
         if (isBulletHit)
         {
-            GameObject child = transform.GetChild(0).gameObject;
-            child.transform.position = new Vector3(deadEnemyPos.x, deadEnemyPos.y, deadEnemyPos.z);
+            transform.GetChild(0).position = deadEnemyPos;
         }
     }
 

@@ -63,7 +63,7 @@ public class EnemyFiring : MonoBehaviour
 				{
                         prefab_fireEffect.transform.LookAt(enemyScript.target_fps);
                         prefab_fireEffect.SetActive(true);
-						fireAudio.transform.GetComponent<AudioSource>().Play();
+						fireAudio.GetComponent<AudioSource>().Play();
 
 						// Fires totalBulletToFire + 1 shots per burst, since the count starts at 0
 						// and checks before adding one: 10 gives 11 shots.
@@ -77,7 +77,7 @@ public class EnemyFiring : MonoBehaviour
 								{
 										// Finds the player by the selected weapon name, which must
 										// name an object holding FPS.
-										healthDec = GameObject.Find(GameConstants.SelectedWeaponName).gameObject.GetComponent<FPS>();
+										healthDec = GameObject.Find(GameConstants.SelectedWeaponName).GetComponent<FPS>();
                                         if (GameConstants.isFireEnabled)
                                         {
                                             healthDec.DoDamage();
