@@ -520,27 +520,6 @@ public class Enemy : MonoBehaviour
             }
             wasPaused = true;
         }
-        else if (GameConstants.isSlowMotionBullet)
-        {
-            Animation anim = transform.GetChild(0).animation;
-            if (!(enemyType == EnemyType.Helicopter || enemyType == EnemyType.Boat))
-            {
-            }
-        }
-        else if (GameConstants.isGameOver)
-        {
-            Animation anim = transform.GetChild(0).animation;
-            if (!(enemyType == EnemyType.Helicopter || enemyType == EnemyType.Boat))
-            {
-            }
-        }
-        else
-        {
-            Animation anim = transform.GetChild(0).animation;
-            if (!(enemyType == EnemyType.Helicopter || enemyType == EnemyType.Boat))
-            {
-            }
-        }
         // On the first frame after a pause, alive or dying and in any state, animation speed
         // returns to 1 except on levels 9 and 10.
         if (wasPaused && !GameConstants.isGamePaused)
