@@ -186,8 +186,6 @@ public class Enemy : MonoBehaviour
             PlayerPrefs.SetInt("TotalKills", GameConstants.totalKills);
             PlayerPrefs.Save();
             player.SetTotalKills(GameConstants.totalKills);
-            int len = components.Length;
-            
             // Deer are recognised by their running or jumping clip; they get a mirrored death run
             // instead of the common death.
             if (GetAnimation() == "Run Loop" || GetAnimation() == "Jump")
