@@ -68,7 +68,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J1_PathFollowerKeepsItsProgressAlongTheChildPointsToTheLast()
+	public void PathFollowerKeepsItsProgressAlongTheChildPointsToTheLast()
 	{
 		Transform follower = GameObject.Find("follower").transform;
 		Engine.Run(0.25f);
@@ -79,7 +79,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_HerdStopsItsAnimationAndEachDeerMovesToItsPointAtTwoUnitsASecond()
+	public void HerdStopsItsAnimationAndEachDeerMovesToItsPointAtTwoUnitsASecond()
 	{
 		Engine.Run(2f / 64);
 		Assert.False(Model("deer0").IsPlaying("Run Loop"));
@@ -90,7 +90,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_DeerAnimatorMakesItsRigidbodyKinematic()
+	public void DeerAnimatorMakesItsRigidbodyKinematic()
 	{
 		GameObject deer = new GameObject("deer");
 		Rigidbody body = deer.AddComponent<Rigidbody>();
@@ -100,7 +100,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J4_DeerAnimationEventRemovesTheDeerOneSecondLater()
+	public void DeerAnimationEventRemovesTheDeerOneSecondLater()
 	{
 		Engine.Run(0.1f);
 		Model("deer0").GetComponent<DeerAnimationScript>().DeerAnimationEvent(0);
@@ -111,7 +111,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J5_EnemyStartSetsItselfUp()
+	public void EnemyStartSetsItselfUp()
 	{
 		Engine.Run(0.1f);
 		Enemy enemy = Find("Stand");
@@ -123,7 +123,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J6_WoundedEnemyPausesForItsHitThenWalksOnAndAHeadshotEmptiesHealth()
+	public void WoundedEnemyPausesForItsHitThenWalksOnAndAHeadshotEmptiesHealth()
 	{
 		Enemy stand = Find("Stand");
 		SwatMemberFires();
@@ -152,7 +152,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_HeadshotCountsTheKillShowsTheTextAndRemovesTheEnemy()
+	public void HeadshotCountsTheKillShowsTheTextAndRemovesTheEnemy()
 	{
 		Enemy stand = Find("Stand");
 		SwatMemberFires();
@@ -177,7 +177,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_DeerShotInTheBodyRunsItsMirroredDeathWoundedWhereItFell()
+	public void DeerShotInTheBodyRunsItsMirroredDeathWoundedWhereItFell()
 	{
 		Engine.Run(1f);
 		Enemy deer = Find("deer0");
@@ -193,7 +193,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_EnemiesReactToThePlayersFireAndAttackAtTheEndOfTheirPaths()
+	public void EnemiesReactToThePlayersFireAndAttackAtTheEndOfTheirPaths()
 	{
 		Vector3 standAt = GameObject.Find("Stand").transform.position;
 		player.playerisfiring = true;
@@ -220,7 +220,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_PauseStopsEveryAnimationAndResumingOrResumeAnimationsRestartsThem()
+	public void PauseStopsEveryAnimationAndResumingOrResumeAnimationsRestartsThem()
 	{
 		Engine.Run(0.1f);
 		GameConstants.isGamePaused = true;
@@ -239,7 +239,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_PauseLeavesLevelsNineAndTenAlone()
+	public void PauseLeavesLevelsNineAndTenAlone()
 	{
 		foreach (int level in new[] { 9, 10 })
 		{
@@ -251,7 +251,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_FiringEnemyFiresBurstsAtThePlayerAndSometimesDamagesIt()
+	public void FiringEnemyFiresBurstsAtThePlayerAndSometimesDamagesIt()
 	{
 		Assert.Equal(0, Shots(5.5f));
 		Assert.True(Model("Firing").IsPlaying("Firing"));
@@ -264,7 +264,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_NoDamageWhileFireIsDisabledAndADeadEnemyStopsFiringAtOnce()
+	public void NoDamageWhileFireIsDisabledAndADeadEnemyStopsFiringAtOnce()
 	{
 		GameConstants.isFireEnabled = false;
 		Engine.Run(406f, 1f / 16);
@@ -275,7 +275,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_PlayerDamagedUntilNoHealthIsLeftEndsTheGameAndEnemiesStop()
+	public void PlayerDamagedUntilNoHealthIsLeftEndsTheGameAndEnemiesStop()
 	{
 		Engine.Run(0.1f);
 		player.DoDamage();
@@ -292,7 +292,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_EnableEnemyCameraShowsChildOne()
+	public void EnableEnemyCameraShowsChildOne()
 	{
 		Engine.Run(0.1f);
 		Find("Stand").EnableEnemyCamera();
